@@ -84,11 +84,11 @@ internal static class Program
             CoreWebView2Environment env = await CoreWebView2Environment.CreateAsync(null, folder, null);
             await web.EnsureCoreWebView2Async(env);
 
-            var s = web.CoreWebView2.Settings;
-            s.AreDevToolsEnabled = false;
-            s.AreDefaultContextMenusEnabled = false;
-            s.IsStatusBarEnabled = false;
-            s.IsZoomControlEnabled = false;
+            var settings = web.CoreWebView2.Settings;
+            settings.AreDevToolsEnabled = false;
+            settings.AreDefaultContextMenusEnabled = false;
+            settings.IsStatusBarEnabled = false;
+            settings.IsZoomControlEnabled = false;
 
             // The page title never reaches the window caption; the fixed caption is what
             // FindWindow in Main looks for, so a second start can still find this window.
